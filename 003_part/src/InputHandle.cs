@@ -242,6 +242,8 @@ public class InputHandle : MonoBehaviour
                 lastPosition = position;
             }
 
+            firstUpdateExecuted = true;
+
             prevVelocity = currVelocity;
 
             // A zero deltaTime, as when paused, keeps the previous velocity and avoids dividing by
