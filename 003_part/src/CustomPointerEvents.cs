@@ -55,7 +55,7 @@ public interface ICustomPointerGrabEvent : IEventSystemHandler
     void OnUpdateGrab(InputHandle handle);
     void OnEndGrab(InputHandle handle);
     /// <summary>
-    /// A disabled receiver should be ignored for grab start, update and end.
+    /// A disabled receiver is not grabbed; once grabbed it still gets update and end.
     /// </summary>
     bool grabEnabled { get; }
 }

@@ -209,13 +209,13 @@ public class TouchInputManager : MonoBehaviour
     public static void SendUpdateGrabEvent(GameObject obj, InputHandle handle)
     {
         OnUpdateGrab?.Invoke(obj, handle);
-        Send<ICustomPointerGrabEvent>(obj, c => { if (c.grabEnabled) c.OnUpdateGrab(handle); });
+        Send<ICustomPointerGrabEvent>(obj, c => c.OnUpdateGrab(handle));
     }
 
     public static void SendEndGrabEvent(GameObject obj, InputHandle handle)
     {
         OnEndGrab?.Invoke(obj, handle);
-        Send<ICustomPointerGrabEvent>(obj, c => { if (c.grabEnabled) c.OnEndGrab(handle); });
+        Send<ICustomPointerGrabEvent>(obj, c => c.OnEndGrab(handle));
     }
 
     /// <summary>
