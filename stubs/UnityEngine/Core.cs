@@ -395,6 +395,8 @@ namespace UnityEngine
         object waitingOn;
         float resumeTime;
         internal bool done;
+        // Unity resumes a routine after the Update of the frame after it started, never in the same frame.
+        internal readonly int startFrame = Time.frameCount;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {

@@ -266,7 +266,7 @@ namespace UnityEngine
                 finally { Time.inFixed = false; }
             }
             CallPhase("Update", true);
-            foreach (var c in coroutines.ToArray()) c.Step();
+            foreach (var c in coroutines.ToArray()) if (c.startFrame < Time.frameCount) c.Step();
             coroutines.RemoveAll(c => c.done);
             foreach (var inv in invokes.Where(i => i.time <= Time.time).ToArray())
             {
