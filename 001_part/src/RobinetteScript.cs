@@ -31,7 +31,8 @@ public class RobinetteScript : MonoBehaviour, ICustomPointerDownEvent
     /// </summary>
     void FixedUpdate()
     {
-        if (downHandle && !downHandle.IsPointerPressed)
+        // A finger's handle is destroyed on release, before this runs, so it is tested by reference.
+        if (downHandle is not null && !downHandle.IsPointerPressed)
         {
             downHandle = null;
             GetComponent<Rigidbody2D>().AddTorque((downWasOpen ? 1 : -1) * force);
