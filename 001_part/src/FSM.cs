@@ -44,6 +44,7 @@ public struct FSM<T> where T : struct {
 			// Accumulates game time here, not through UpdateState, so pausing via timeScale also
 			// freezes stateTime.
 			stateTime += Time.deltaTime;
+			prevState = currentState;
 			return false;
 		}
 
