@@ -116,7 +116,7 @@ public class IAPButtonHandler : MonoBehaviour
 
 	void ShowError(string msg)
 	{
-		initErrorObj.GetComponentInChildren<TextMeshProUGUI>().text = msg;
+		initErrorObj.GetComponentInChildren<TextMeshProUGUI>(true).text = msg;
 		initErrorObj.SetActive(true);
 	}
 
