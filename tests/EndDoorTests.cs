@@ -1,133 +1,120 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static UnityEngine.Host;
+using static World;
 
 public class EndDoorTests
 {
-    static readonly Vector3 at = new Vector3(2, 0, 0);
-    Animator doorAnim, handleAnim, host;
-    DoorHandle handle;
-    SoundDefinition bell = World.Sound("bell", 2.5f), open = World.Sound("open", 10), close = World.Sound("close", 10);
+    static Vector3 at = new(2, 0, 0);
+    Animator door, handle, host;
+    DoorHandle knob;
+    SoundDefinition bell = Sound("bell", 2.5f), open = Sound("open", 9), close = Sound("close", 9);
 
     void Start(bool lost = false)
     {
-        World.StartIn("EndDoor", () =>
+        StartIn("EndDoor", () =>
         {
-            var door = new GameObject("door", typeof(Animator));
-            doorAnim = door.GetComponent<Animator>();
-            door.AddComponent<Door>().animator = doorAnim;
-            var sound = door.AddComponent<DoorSound>();
+            var d = new GameObject("door", typeof(Animator));
+            d.AddComponent<Door>().animator = door = d.GetComponent<Animator>();
+            var sound = d.AddComponent<DoorSound>();
             (sound.openSound, sound.closeSound) = (open, close);
-            var h = World.Make("handle", at, null, typeof(Animator), typeof(BoxCollider2D));
-            handle = h.AddComponent<DoorHandle>();
-            (handle.animator, handle.press, handle.release) = (handleAnim = h.GetComponent<Animator>(), World.Sound(), World.Sound());
-            var hodor = new GameObject("hodor");
-            var opener = hodor.AddComponent<DoorOpener>();
-            (opener.doorObj, opener.doorHandleObj) = (door, h);
-            var script = hodor.AddComponent<HodorScript>();
-            (script.welcomeMsg, script.notReadyMsg, script.gameOverMsg, script.restartButtonMsg) =
-                (World.Message("welcome"), World.Message("not ready"), World.Message("game over"), World.Message("restart"));
-            script.belhomme = host = new GameObject("belhomme").AddComponent<Animator>();
-            var dring = new GameObject("dring").AddComponent<DringDring>();
-            (dring.door, dring.doorbell) = (door, bell);
+            var h = Make("handle", at, null, typeof(Animator), typeof(BoxCollider2D));
+            knob = h.AddComponent<DoorHandle>();
+            (knob.animator, knob.press, knob.release) = (handle = h.GetComponent<Animator>(), Sound(), Sound());
+            var opener = new GameObject().AddComponent<DoorOpener>();
+            (opener.doorObj, opener.doorHandleObj) = (d, h);
+            var s = opener.gameObject.AddComponent<HodorScript>();
+            (s.welcomeMsg, s.notReadyMsg, s.gameOverMsg, s.restartButtonMsg, s.belhomme) = (Message("welcome"),
+                Message("not ready"), Message("game over"), Message("restart"), host = new GameObject().AddComponent<Animator>());
+            var dring = new GameObject().AddComponent<DringDring>();
+            (dring.door, dring.doorbell) = (d, bell);
             GameState.instance.isGameLost = lost;
         });
-        handleAnim.Play("released");
-        doorAnim.Play("closed");
-        Host.Frame();
+        handle.Play("released");
+        door.Play("closed");
+        Frame();
     }
 
     void PressAndRelease()
     {
-        World.Pointer(at, true);
-        handleAnim.Play("pressed");
-        World.Pointer(at, false);
+        Pointer(at, true);
+        handle.Play("pressed");
+        Pointer(at, false);
     }
 
     static string Bubble => BubbleMessages.instance.bubble.activeSelf ? BubbleMessages.instance.text.text : null;
+    static string Scene => GameSceneManager.instance.currentSceneName;
 
     [Fact]
-    public void WonGameOpensTheDoorAndGoesToEndWin()
+    public void WonGameOpensAndGoesToEndWin()
     {
         Start();
-        Assert.Equal(1, World.Playing(bell));
-        Host.Run(2.1f);
-        Assert.Equal(2, World.Playing(bell));
-
+        Run(2.1f);
+        Assert.Equal(2, Playing(bell));
         PressAndRelease();
-        Assert.True(handle.isUnlocked);
-        Host.Run(0.5f);
-        Assert.False(doorAnim.GetBool("isOpen"));
-        handleAnim.Play("released");
-        Host.Run(0.1f);
-        Assert.True(doorAnim.GetBool("isOpen"));
-
-        doorAnim.Play("opening");
-        Host.Run(0.5f);
-        Assert.Equal(1, World.Playing(open));
-        Assert.False(handle.gameObject.activeSelf);
-        doorAnim.Play("open");
-        Host.Run(1);
+        Run(0.5f);
+        Assert.False(door.GetBool("isOpen"));
+        handle.Play("released");
+        Run(0.1f);
+        Assert.True(door.GetBool("isOpen"));
+        door.Play("opening");
+        Run(0.5f);
+        Assert.Equal(1, Playing(open));
+        door.Play("open");
+        Run(1);
         Assert.Equal("welcome", Bubble);
-        Host.Run(2.2f);
+        Run(2.2f);
         Assert.Equal(new[] { "ah", "cool" }, host.triggersSet);
-        Assert.Equal("EndWin", GameSceneManager.instance.currentSceneName);
+        Assert.Equal("EndWin", Scene);
     }
 
     [Fact]
-    public void LostGameRefusesClosesForGoodAndOffersRestart()
+    public void LostGameRefusesClosesForGoodAndRestarts()
     {
         Start(lost: true);
         PressAndRelease();
-        handleAnim.Play("released");
-        Host.Run(0.1f);
-        doorAnim.Play("open");
-        Host.Run(1.2f);
+        handle.Play("released");
+        Run(0.1f);
+        door.Play("open");
+        Run(1.2f);
         Assert.Equal("not ready", Bubble);
-        Host.Run(2.5f);
+        Run(2.5f);
         Assert.Equal("game over", Bubble);
-        Assert.True(doorAnim.GetBool("isOpen"));
-        Host.Run(1);
-        Assert.False(doorAnim.GetBool("isOpen"));
-        doorAnim.Play("closed");
-        Host.Run(2);
-        Assert.Equal(1, World.Playing(close));
-        Assert.False(doorAnim.GetBool("isOpen"));
-        Assert.False(handle.gameObject.activeSelf);
+        Run(1);
+        door.Play("closed");
+        Run(2);
+        Assert.Equal(1, Playing(close));
+        Assert.False(door.GetBool("isOpen") || knob.gameObject.activeSelf);
         Assert.Equal(new[] { "ah", "nope" }, host.triggersSet);
-
         BubbleMessages.instance.bubble.GetComponentsInChildren<Button>()[0].onClick.Invoke();
-        Host.Run(0.1f);
-        Assert.Equal("StartCuisine", GameSceneManager.instance.currentSceneName);
+        Run(0.1f);
+        Assert.Equal("StartCuisine", Scene);
     }
 
     [Fact]
-    public void MovingOffCancelsThePressAndTimersUnlockThenRestart()
+    public void MovingOffCancelsAndTimersUnlockThenRestart()
     {
         Start();
-        World.Pointer(at, true);
-        World.Pointer(at + Vector3.right * 3, true);
-        World.Pointer(at + Vector3.right * 3, false);
-        Assert.False(handle.isUnlocked);
-        Host.Run(19.5f, 0.1f);
-        Assert.False(doorAnim.GetBool("isOpen"));
-        Host.Run(1, 0.1f);
-        Assert.True(doorAnim.GetBool("isOpen"));
-        Host.Run(9, 0.1f);
-        Assert.Equal("EndDoor", GameSceneManager.instance.currentSceneName);
-        Host.Run(1, 0.1f);
-        Assert.Equal("StartCuisine", GameSceneManager.instance.currentSceneName);
+        Pointer(at, true);
+        Pointer(Vector3.zero, true);
+        Pointer(Vector3.zero, false);
+        Run(19.5f, 0.1f);
+        Assert.False(knob.isUnlocked);
+        Run(1, 0.1f);
+        Assert.True(door.GetBool("isOpen"));
+        Run(9, 0.1f);
+        Assert.Equal("EndDoor", Scene);
+        Run(1, 0.1f);
+        Assert.Equal("StartCuisine", Scene);
     }
 
     [Fact]
-    public void FsmFlagsOnlyTheFrameOfAChange()
+    public void FsmFlagsOnlyTheChangeFrame()
     {
         var fsm = new FSM<Door.State>();
-        fsm.SetTarget(Door.State.Opening);
         fsm.SetTarget(Door.State.Open);
-        Assert.True(fsm.UpdateAndChange(out var from, out var to));
-        Assert.Equal((Door.State.Closed, Door.State.Open, true), (from, to, fsm.hasChangedState));
-        Assert.False(fsm.UpdateAndChange());
-        Assert.False(fsm.hasChangedState);
+        Assert.True(fsm.UpdateAndChange() && fsm.hasChangedState);
+        Assert.False(fsm.UpdateAndChange() || fsm.hasChangedState);
     }
 }

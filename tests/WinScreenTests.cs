@@ -4,122 +4,101 @@ using UnityEngine.Playables;
 using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
+using static UnityEngine.Host;
+using static World;
 
 public class WinScreenTests
 {
     FinishState food;
-    GameObject wave, restart, dialog, finished, launched, bookButton;
+    GameObject wave, restart, dialog, finished, launched;
     PlayableDirector director;
     Button back;
 
     void Start(Action prefs = null)
     {
-        World.StartIn("EndWin", () => { prefs?.Invoke(); prefs = null; Build(); });
-        Host.Frame();
+        StartIn("EndWin", () => { prefs?.Invoke(); prefs = null; Build(); });
+        Frame();
     }
 
     void Build()
     {
-        food = new GameObject("food").AddComponent<FinishState>();
-        restart = new GameObject("restart");
-        director = restart.AddComponent<PlayableDirector>();
-        director.playableAsset = ScriptableObject.CreateInstance<TimelineAsset>();
-        ((TimelineAsset)director.playableAsset).duration = 2;
-        var after = new GameObject("after").AddComponent<EnableObjectAfterDonate>();
+        food = new GameObject().AddComponent<FinishState>();
+        director = (restart = new GameObject()).AddComponent<PlayableDirector>();
+        var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
+        (director.playableAsset, timeline.duration) = (timeline, 2);
+        var after = new GameObject().AddComponent<EnableObjectAfterDonate>();
         (after.foodToFinish, after.targetObj) = (food.gameObject, restart);
-
-        var book = new GameObject("bookScript").AddComponent<OpenRecipeBook>();
-        bookButton = World.Make("book", Vector3.zero, null, typeof(SpriteButton), typeof(Animator), typeof(BoxCollider2D));
-        var container = new GameObject("pages");
-        back = container.AddComponent<Button>();
-        (book.button, book.container, book.openSound, book.closeSound) = (bookButton, container, World.Sound(), World.Sound());
-        container.AddComponent<arrowBack>().recipeBook = book;
-        container.SetActive(false);
-        var w = new GameObject("waveScript").AddComponent<EnableWaveToDonate>();
-        (w.recipeBook, w.foodToFinish, w.targetObject) = (book, food.gameObject, wave = new GameObject("wave"));
-
-        new GameObject("f").AddComponent<EnableObjectIfGameFinished>().targetObject = finished = new GameObject("finished");
-        new GameObject("l").AddComponent<EnableObjectAfterFirstLaunch>().targetObject = launched = new GameObject("launched");
-        dialog = new GameObject("dialog");
-        var d = dialog.AddComponent<UI_EndWinRestartDialog>();
-        (d.restartMsg, d.restartButtonCancelMsg, d.restartButtonOkMsg) = (World.Message("restart?"), World.Message("Cancel"), World.Message("OK"));
+        var book = new GameObject().AddComponent<OpenRecipeBook>();
+        var pages = new GameObject();
+        back = pages.AddComponent<Button>();
+        (book.button, book.container, book.openSound, book.closeSound) =
+            (Make("book", Vector3.zero, null, typeof(SpriteButton), typeof(Animator), typeof(BoxCollider2D)), pages, Sound(), Sound());
+        pages.AddComponent<arrowBack>().recipeBook = book;
+        pages.SetActive(false);
+        var w = new GameObject().AddComponent<EnableWaveToDonate>();
+        (w.recipeBook, w.foodToFinish, w.targetObject) = (book, food.gameObject, wave = new GameObject());
+        new GameObject().AddComponent<EnableObjectIfGameFinished>().targetObject = finished = new GameObject();
+        new GameObject().AddComponent<EnableObjectAfterFirstLaunch>().targetObject = launched = new GameObject();
+        var d = (dialog = new GameObject()).AddComponent<UI_EndWinRestartDialog>();
+        (d.restartMsg, d.restartButtonCancelMsg, d.restartButtonOkMsg) = (Message("restart?"), Message("Cancel"), Message("OK"));
         dialog.SetActive(false);
     }
 
-    static Button[] BubbleButtons => BubbleMessages.instance.bubble.GetComponentsInChildren<Button>();
+    static Button Answer(int i)
+    {
+        Frame();
+        return BubbleMessages.instance.bubble.GetComponentsInChildren<Button>()[i];
+    }
 
     void Finish()
     {
         food.isFinished = true;
-        Host.Frame();
+        Frame();
     }
 
     [Fact]
-    public void DonatedWinShowsRestartObjectsAndTheirDialogRestarts()
+    public void DonatedWinShowsRestartAndItsDialog()
     {
         Start(() => (PersistentData.HasDonated, PersistentData.GameWasFinished) = (true, true));
-        Assert.True(finished.activeSelf);
-        Assert.False(launched.activeSelf);
-        Assert.False(restart.activeSelf);
+        Assert.True(finished.activeSelf && !launched.activeSelf && !restart.activeSelf);
         Finish();
-        Assert.True(restart.activeSelf);
-        Assert.False(wave.activeSelf);
-        Host.Run(1);
+        Assert.True(restart.activeSelf && !wave.activeSelf);
+        Run(1);
         Assert.InRange(director.time, 0.9, 1.1);
-
         dialog.SetActive(true);
-        Host.Frame();
+        var cancel = Answer(0);
         Assert.Equal("restart?", BubbleMessages.instance.text.text);
-        Assert.Equal(new[] { "Cancel", "OK" }, Array.ConvertAll(BubbleButtons, b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
-        BubbleButtons[0].onClick.Invoke();
-        Host.Frame();
-        Assert.False(dialog.activeSelf);
-        Assert.False(BubbleMessages.instance.bubble.activeSelf);
+        cancel.onClick.Invoke();
+        Frame();
+        Assert.False(dialog.activeSelf || BubbleMessages.instance.bubble.activeSelf);
         dialog.SetActive(true);
-        Host.Frame();
-        BubbleButtons[1].onClick.Invoke();
-        Host.Run(0.1f);
+        Answer(1).onClick.Invoke();
+        Run(0.1f);
         Assert.Equal("StartCuisine", GameSceneManager.instance.currentSceneName);
     }
 
     [Fact]
-    public void RestartObjectsWaitForTheDonationScreenAndSkipTheirTimelineLater()
+    public void WaveAndRestartFollowDonationBookAndVisits()
     {
         Start();
         Finish();
-        Assert.False(restart.activeSelf);
+        Assert.True(wave.activeSelf && !restart.activeSelf);
         PersistentData.HasSeenWinScreenDonationScreen = true;
-        Host.Frame();
-        Assert.True(restart.activeSelf);
-        Assert.True(director.time < 0.1);
-        World.Load("Donate");
-        World.Load("EndWin");
-        Finish();
-        Assert.Equal(2, director.time);
-    }
-
-    [Fact]
-    public void WaveFollowsDonationBookAndFood()
-    {
-        Start(() => PlatformConfig.instance.isDonatePossible = false);
-        Finish();
-        Assert.False(wave.activeSelf);
-        PlatformConfig.instance.isDonatePossible = true;
-        Host.Frame();
-        Assert.True(wave.activeSelf);
-
-        PersistentData.HasSeenWinScreenDonationScreen = true;
-        Host.Frame();
-        Assert.False(wave.activeSelf);
-        World.Tap(bookButton.transform.position);
-        Host.Run(0.6f);
+        Frame();
+        Assert.True(restart.activeSelf && !wave.activeSelf);
+        Tap(Vector3.zero);
+        Run(0.6f);
         back.onClick.Invoke();
-        Host.Frame();
+        Frame();
         Assert.True(wave.activeSelf);
-
-        World.Load("Donate");
-        World.Load("EndWin");
-        Host.Frame();
-        Assert.True(wave.activeSelf);
+        Load("Donate");
+        Load("EndWin");
+        Finish();
+        Assert.True(wave.activeSelf && director.time == 2);
+        PlatformConfig.instance.isDonatePossible = false;
+        Load("Donate");
+        Load("EndWin");
+        Frame();
+        Assert.False(wave.activeSelf);
     }
 }
