@@ -30,7 +30,7 @@ public class ZipScript : MonoBehaviour {
         // 'value' is between 0.0 and 1.0, it is 0 when the mouse is at the bottom of the
         // object and 1 when at the top. We then move the zipper based on this
         // 'value'.
-        var value = collider.bounds.max.y - TouchInputManager.worldPos.y;
+        var value = TouchInputManager.worldPos.y - collider.bounds.min.y;
             value = Mathf.Clamp01(value / height);
 
         if (value > 0.1) {
