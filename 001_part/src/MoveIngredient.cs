@@ -31,6 +31,8 @@ public class MoveIngredient : MonoBehaviour, ICustomPointerGrabEvent,
     /// earlier grab. Start resets it to -2 when the scene loads.
     /// </summary>
     static float layerOrder = -2;
+    // Where bottomCollider stood at load, before any piece raised it; ZipScript puts it back there.
+    internal static Vector3 bottomColliderStart;
 
 
 
@@ -46,6 +48,7 @@ public class MoveIngredient : MonoBehaviour, ICustomPointerGrabEvent,
     {
         layerOrder = -2;
         bottomCollider = GameObject.Find("bottomCollider").transform;
+        bottomColliderStart = bottomCollider.position;
     }
 
     /// <summary>

@@ -14,8 +14,9 @@ public class ZipScript : MonoBehaviour {
 
     void Awake () {
         bottomCollider = GameObject.Find("bottomCollider");
-        // Saved in Awake, before MoveIngredient moves it, so the starting height can be restored.
-        bottomColliderPos = bottomCollider.transform.position;
+        // This wakes only once the zipper is shown, after MoveIngredient has raised the bottom
+        // collider, so the starting height is the one MoveIngredient took at load.
+        bottomColliderPos = MoveIngredient.bottomColliderStart;
     }
 
     void Start () {
