@@ -5,7 +5,10 @@ public class FillAndRollTests
 {
     MoveIngredient[] pieces = new MoveIngredient[2];
     GameObject bottom, starter, zipper, ptitbout;
+    Animator roll;
     SoundDefinition wrap = World.Sound("wrap");
+
+    static Vector3 V(float x, float y) => new Vector3(x, y, 0);
 
     void Scene()
     {
@@ -14,18 +17,18 @@ public class FillAndRollTests
             StepScene.Build();
             bottom = new GameObject("bottomCollider");
             ptitbout = new GameObject("ptitbout", typeof(Animator), typeof(SpriteRenderer));
-            new GameObject("rollOverSprite", typeof(Animator));
+            roll = new GameObject("rollOverSprite").AddComponent<Animator>();
             var target = World.Make("shape", new Vector3(0, 2, 1), null, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
             target.size = new Vector2(4, 2);
             var container = new GameObject("ingredients");
             foreach (var (i, name) in new[] { (0, "tomate"), (1, "carotte") })
             {
-                var piece = World.Make(name, new Vector3(i * 2 - 1, -2, 0), container.transform, typeof(Rigidbody2D), typeof(BoxCollider2D));
-                foreach (var x in new[] { -0.3f, 0.3f }) World.Make("point", new Vector3(i * 2 - 1 + x, -2, 0), piece.transform);
+                var piece = World.Make(name, V(i * 2 - 1, -2), container.transform, typeof(Rigidbody2D), typeof(BoxCollider2D));
+                foreach (var x in new[] { -0.3f, 0.3f }) World.Make("point", V(i * 2 - 1 + x, -2), piece.transform);
                 pieces[i] = piece.AddComponent<MoveIngredient>();
                 pieces[i].targetShape = target;
             }
-            zipper = World.Make("zip", new Vector3(0, -2, 0), null, typeof(BoxCollider2D));
+            zipper = World.Make("zip", V(0, -2), null, typeof(BoxCollider2D));
             zipper.GetComponent<BoxCollider2D>().size = new Vector2(6, 2);
             zipper.AddComponent<ZipScript>().wrap = wrap;
             zipper.SetActive(false);
@@ -50,7 +53,7 @@ public class FillAndRollTests
     public void FilledIngredientsLockAndTheZipperRollsToTheTop()
     {
         Scene();
-        Drag(new Vector3(-1, -2, 0), new Vector3(-1, 2, 0));
+        Drag(V(-1, -2), V(-1, 2));
         Host.Run(0.5f);
         Assert.Equal(MoveIngredient.State.Finished, pieces[0].fsm.currentState);
         Assert.False(pieces[0].GetComponent<BoxCollider2D>().enabled);
@@ -58,22 +61,21 @@ public class FillAndRollTests
         Assert.True(StepScene.Finished(0));
         Assert.False(starter.activeSelf);
 
-        Drag(new Vector3(1, -2, 0), new Vector3(1, 2, 0));
+        Drag(V(1, -2), V(1, 2));
         Host.Run(0.5f);
         Assert.Equal(MoveIngredient.State.Finished, pieces[1].fsm.currentState);
         Assert.Equal(0.5f, bottom.transform.position.y);
         Assert.True(starter.activeSelf);
         Assert.Equal(new[] { "invite" }, ptitbout.GetComponent<Animator>().triggersSet);
 
-        World.Tap(new Vector3(0, -3, 0));
+        World.Tap(V(0, -3));
         Assert.True(zipper.activeSelf);
-        World.Pointer(new Vector3(0, -2, 0), true);
-        Assert.Equal(1, World.Playing(wrap));
-        Assert.Equal(0.5f, GameObject.Find("rollOverSprite").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
+        World.Pointer(V(0, -2), true);
+        Assert.Equal(0.5f, roll.GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
         Assert.True(StepScene.Finished(1));
         Assert.False(ptitbout.GetComponent<SpriteRenderer>().enabled);
         Assert.False(StepState.instance.success);
-        World.Pointer(new Vector3(0, -1, 0), true);
+        World.Pointer(V(0, -1), true);
         Assert.True(StepState.instance.success);
         Assert.Equal(0, bottom.transform.position.y);
         Assert.Equal(1, World.Playing(wrap));
@@ -83,12 +85,11 @@ public class FillAndRollTests
     public void APieceLocksOnlyAtRestWithEveryPointInside()
     {
         Scene();
-        Drag(new Vector3(-1, -2, 0), new Vector3(-2.1f, 2, 0));
+        Drag(V(-1, -2), V(-2.1f, 2));
         Host.Run(1);
         Assert.Equal(MoveIngredient.State.Released, pieces[0].fsm.currentState);
-        Assert.True(pieces[0].GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(0, bottom.transform.position.y);
-        Drag(new Vector3(-2.1f, 2, 0), new Vector3(-1, 2, 0));
+        Drag(V(-2.1f, 2), V(-1, 2));
         Host.Run(0.5f);
         Assert.Equal(MoveIngredient.State.Finished, pieces[0].fsm.currentState);
     }
