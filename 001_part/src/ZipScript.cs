@@ -14,8 +14,9 @@ public class ZipScript : MonoBehaviour {
 
     void Awake () {
         bottomCollider = GameObject.Find("bottomCollider");
-        // Saved in Awake, before MoveIngredient moves it, so the starting height can be restored.
-        bottomColliderPos = bottomCollider.transform.position;
+        // This wakes only once the zipper is shown, after MoveIngredient has raised the bottom
+        // collider, so the starting height is the one MoveIngredient took at load.
+        bottomColliderPos = MoveIngredient.bottomColliderStart;
     }
 
     void Start () {
@@ -30,7 +31,7 @@ public class ZipScript : MonoBehaviour {
         // 'value' is between 0.0 and 1.0, it is 0 when the mouse is at the bottom of the
         // object and 1 when at the top. We then move the zipper based on this
         // 'value'.
-        var value = collider.bounds.max.y - TouchInputManager.worldPos.y;
+        var value = TouchInputManager.worldPos.y - collider.bounds.min.y;
             value = Mathf.Clamp01(value / height);
 
         if (value > 0.1) {
