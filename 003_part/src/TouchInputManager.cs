@@ -6,7 +6,7 @@ using UnityEngine;
 /// Keeps one InputHandle per pointer (the mouse, and each finger while it is down) and sends the
 /// pointer events to the objects under them.
 /// </summary>
-// Runs before InputHandle's -1000000, so a handle made for a new finger exists before handles update.
+// Runs before InputHandle's -1000000; a handle made for a new finger updates from the next frame on.
 [DefaultExecutionOrder(-1000001)]
 public class TouchInputManager : MonoBehaviour
 {
