@@ -395,6 +395,7 @@ namespace UnityEngine
         object waitingOn;
         float resumeTime;
         internal bool done;
+        int steppedFrame = -1;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -414,10 +415,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs the routine up to its next yield once what it waits on is over.</summary>
+        /// <summary>Runs the routine up to its next yield once what it waits on is over, at most once a frame
+        /// (a yield resumes on a later frame, as in Unity).</summary>
         internal void Step()
         {
-            if (done || !Ready()) return;
+            if (done || steppedFrame == Time.frameCount || !Ready()) return;
+            steppedFrame = Time.frameCount;
             waitingOn = null;
             while (stack.Count > 0)
             {
