@@ -208,6 +208,8 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform) DestroyNow(child.gameObject);
+                // Every script of the object is disabled before any is destroyed, so OnDisable still finds its siblings.
+                foreach (var mb in go.components.OfType<MonoBehaviour>().Where(b => b.running).ToArray()) { mb.running = false; Messages.Call(mb, "OnDisable"); }
                 foreach (var c in go.components.ToArray()) DestroyNow(c);
                 go.transform.parent?.children.Remove(go.transform);
                 go.destroyed = true;
