@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 [DefaultExecutionOrder(-2)]
 public class CarotteGrab : MonoBehaviour, ICustomPointerGrabEvent, ICustomPointerGrabEventSettings {
-	public bool grabEnabled => !isGrabbed;
+	public bool grabEnabled { get; } = true;
 	public bool grabOnPressed { get; } = true;
 
 	Vector2 offset;
