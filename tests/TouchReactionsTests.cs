@@ -107,7 +107,7 @@ public class TouchReactionsTests
         Assert.Equal(new[] { "squeeze", "squeeze", "release", "release" }, roll.triggersSet);
         Assert.Equal(new[] { "ecrase", "release" }, A(deco).triggersSet);
         Host.Run(10);
-        Assert.Equal(4, A(deco).triggersSet.Count);
+        Assert.Equal(new[] { "ecrase", "release", "ecrase" }, A(deco).triggersSet.GetRange(0, 3));
     }
 
     bool Done() => meal.GetComponent<FinishState>().isFinished;

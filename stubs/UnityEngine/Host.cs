@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         internal static readonly List<(string name, Action build)> buildSettings = new List<(string, Action)>();
 
-        /// <summary>Forgets every object, scene, timer, device state and saved pref, and the build settings.</summary>
+        /// <summary>Forgets every object, scene, timer, device state and saved pref, and the build settings; seeds Random so runs repeat.</summary>
         public static void Reset()
         {
             Engine.Clear();
@@ -116,6 +116,7 @@ namespace UnityEngine
             Screen.Reset();
             Application.Reset();
             PlayerPrefs.DeleteAll();
+            Random.InitState(0);
             Cursor.visible = true;
             Purchasing.CodelessIAPStoreListener.Reset();
         }
