@@ -32,7 +32,7 @@ public class RobinetteScript : MonoBehaviour, ICustomPointerDownEvent
     void FixedUpdate()
     {
         // A finger's handle is destroyed on release, before this runs, so it is tested by reference.
-        if (downHandle is not null && !downHandle.IsPointerPressed)
+        if ((object)downHandle != null && !downHandle.IsPointerPressed)
         {
             downHandle = null;
             GetComponent<Rigidbody2D>().AddTorque((downWasOpen ? 1 : -1) * force);
