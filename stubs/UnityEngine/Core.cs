@@ -18,7 +18,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly int id = ++nextId;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name;
         public override bool Equals(object other) => other is Object o && this == o;
         public override int GetHashCode() => id;
@@ -52,8 +51,6 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-
-        public static void DontDestroyOnLoad(Object target) { }
 
         static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
@@ -332,7 +329,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Engine.Refresh(mb);
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
 
     }
 
@@ -356,13 +352,8 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines) if (c.owner == this && c.root == routine) c.done = true;
         }
-        public void StopAllCoroutines()
-        {
-            foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true;
-        }
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -341,14 +341,11 @@ namespace UnityEngine
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButton(int button) => button == 0 && mouse0;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouse0 && !prevMouse0;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !mouse0 && prevMouse0;
         public static int touchCount => touchList.Count;
         public static Touch GetTouch(int index) => touchList[index];
         public static Touch[] touches => touchList.ToArray();
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !prevKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && prevKeys.Contains(key);
-        public static bool anyKey => keys.Count > 0 || mouse0;
         public static bool anyKeyDown => keys.Any(k => !prevKeys.Contains(k)) || GetMouseButtonDown(0);
 
         internal static void EndFrame()
@@ -460,10 +457,8 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public class TextAsset : Object
@@ -495,8 +490,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
         public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
-        public bool IsValid() => data != null;
-        public GameObject[] GetRootGameObjects() { var d = data; return Engine.objects.Where(g => g.transform.parent == null && g.sceneData == d).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
         public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;

@@ -49,13 +49,11 @@ namespace UnityEngine
             parameters[name] = true;
             triggersSet.Add(name);
         }
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
 
         public void Play(string stateName) => Play(stateName, -1, 0);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0);
@@ -161,7 +159,6 @@ namespace UnityEngine.Playables
             time = 0;
         }
         public void SetGenericBinding(Object key, Object value) => bindings[key] = value;
-        public Object GetGenericBinding(Object key) => bindings.TryGetValue(key, out var v) ? v : null;
 
         void IEngineTick.Tick(float deltaTime, float unscaledDeltaTime)
         {

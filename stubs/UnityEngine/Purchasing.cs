@@ -63,9 +63,6 @@ namespace UnityEngine.Purchasing
         /// <summary>Stand-in only: back to not initialized, no products, no pending purchase.</summary>
         public static void Reset() => (instance, initializationComplete) = (null, false);
 
-        /// <summary>Stand-in only: the product id of the oldest unanswered purchase, null when none.</summary>
-        public string pendingProductId => pending.Count > 0 ? pending[0].productId : null;
-
         /// <summary>Stand-in only: pays the oldest pending purchase; its IAPButton's onPurchaseComplete gets the product.</summary>
         public void ApprovePendingPurchase()
         {

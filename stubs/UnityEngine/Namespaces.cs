@@ -1,1 +1,0 @@
-namespace UnityEngine.EventSystems {} namespace UnityEngine.UI {} namespace TMPro {} namespace UnityEngine.SceneManagement {} namespace UnityEngine.Playables {} namespace UnityEngine.Purchasing {} namespace UnityEngine.Timeline {} namespace UnityEngine.Serialization {} namespace UnityEngine.Events {} namespace UnityEngine.Audio {} namespace Steamworks {}
