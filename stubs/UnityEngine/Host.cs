@@ -548,7 +548,6 @@ namespace UnityEngine.SceneManagement
             if (!Engine.unloading.Contains(scene.data)) Engine.unloading.Add(scene.data);
             return op;
         }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
     }
 
     public static class SceneUtility
@@ -566,7 +565,6 @@ namespace UnityEngine
         public float progress { get; private set; }
         public bool isDone { get; private set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         internal AsyncOperation(Action activate) => this.activate = activate;
 
