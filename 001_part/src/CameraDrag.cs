@@ -20,9 +20,6 @@ public class CameraDrag : MonoBehaviour, ICustomPointerGrabEvent
 
     public void OnStartGrab(InputHandle handle)
     {
-        if (!enabled)
-            return;
-
         isGrabbed = true;
         grabPoint = handle.position;
         velocity = Vector2.zero;
@@ -30,7 +27,7 @@ public class CameraDrag : MonoBehaviour, ICustomPointerGrabEvent
 
     public void OnUpdateGrab(InputHandle handle)
     {
-        if (!enabled || !isGrabbed)
+        if (!isGrabbed)
             return;
 
         // Moving the camera moves the pointer's world position too, so the pan is measured from
@@ -46,9 +43,6 @@ public class CameraDrag : MonoBehaviour, ICustomPointerGrabEvent
 
     public void OnEndGrab(InputHandle handle)
     {
-        if (!enabled || !isGrabbed)
-            return;
-
         isGrabbed = false;
     }
 
@@ -65,8 +59,8 @@ public class CameraDrag : MonoBehaviour, ICustomPointerGrabEvent
 
     void OnDisable()
     {
-        // A grab held while switched off never gets its end, and a switched off drag keeps no
-        // speed for later.
+        // Switched off, a held grab is dropped (its updates are then ignored) and no speed is kept
+        // for later; grabs only start while enabled (grabEnabled).
         isGrabbed = false;
         velocity = Vector2.zero;
     }
