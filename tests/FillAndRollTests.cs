@@ -70,6 +70,10 @@ public class FillAndRollTests
 
         World.Tap(V(0, -3));
         Assert.True(zipper.activeSelf);
+        Host.SetTouches(new Touch { fingerId = 1, position = World.ToScreen(V(0, -3)) });
+        Host.Frame();
+        Assert.False(StepState.instance.success);
+        Host.SetTouches();
         World.Pointer(V(0, -2), true);
         Assert.Equal(0.5f, roll.GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
         Assert.True(StepScene.Finished(1));

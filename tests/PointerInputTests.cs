@@ -66,6 +66,8 @@ public class PointerInputTests
         var input = TouchInputManager.instance;
         Touch a = new Touch { fingerId = 3, position = World.ToScreen(new Vector3(-3, 0, 0)) }, b = new Touch { fingerId = 5, position = World.ToScreen(new Vector3(2, 1, 0)) };
         Host.SetTouches(a, b);
+        Host.Frame();
+        Assert.Equal(-3, TouchInputManager.worldPos.x, 3);
         Host.Run(0.05f);
         Assert.Equal(3, input.inputHandleCount);
         Assert.Equal(1, input.GetInputHandleByFingerId(5).position.y, 3);

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Keeps one InputHandle per pointer (the mouse, and each finger while it is down) and sends the
 /// pointer events to the objects under them.
 /// </summary>
-// Runs before InputHandle's -1000000; a handle made for a new finger updates from the next frame on.
+// Runs before InputHandle's -1000000; a new finger's handle updates at once, on its first frame.
 [DefaultExecutionOrder(-1000001)]
 public class TouchInputManager : MonoBehaviour
 {
@@ -86,7 +86,7 @@ public class TouchInputManager : MonoBehaviour
             int fingerId = Input.GetTouch(i).fingerId;
 
             if (GetInputHandleByFingerId(fingerId) == null)
-                CreateHandle(fingerId);
+                CreateHandle(fingerId).Update();
         }
     }
 
