@@ -39,7 +39,8 @@ public class DonationTests
         button.onClick.Invoke();
         Frame();
         Assert.True(error.gameObject.activeInHierarchy && !loading.activeSelf);
-        Assert.Equal(("No internet connection.", ""), (error.text, price.text));
+        Assert.Equal(("No internet connection.", "", fail), (error.text, price.text, reward.text));
+        Assert.False(PersistentData.HasDonated);
     }
 
     [Fact]
