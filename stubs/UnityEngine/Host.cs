@@ -343,7 +343,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && mouse0 && !prevMouse0;
         public static int touchCount => touchList.Count;
         public static Touch GetTouch(int index) => touchList[index];
-        public static Touch[] touches => touchList.ToArray();
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !prevKeys.Contains(key);
         public static bool anyKeyDown => keys.Any(k => !prevKeys.Contains(k)) || GetMouseButtonDown(0);
@@ -404,7 +403,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
@@ -434,7 +432,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Application.Log(message?.ToString(), LogType.Warning);
         public static void LogError(object message) => Application.Log(message?.ToString(), LogType.Error);
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0, bool depthTest = true) { }
     }
 
     /// <summary>No renderer: gizmos draw nothing.</summary>

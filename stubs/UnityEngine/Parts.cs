@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
@@ -151,11 +150,6 @@ namespace UnityEngine.Playables
         public double duration => (playableAsset as Timeline.TimelineAsset)?.duration ?? 0;
 
         public void Play() => state = PlayState.Playing;
-        public void Stop()
-        {
-            state = PlayState.Paused;
-            time = 0;
-        }
         public void SetGenericBinding(Object key, Object value) => bindings[key] = value;
 
         void IEngineTick.Tick(float deltaTime, float unscaledDeltaTime)

@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
     public enum CapsuleDirection2D { Vertical, Horizontal }
 
     public class Rigidbody2D : Component
@@ -23,7 +22,6 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public float gravityScale { get; set; } = 1;
-        public float mass => 1;
         // Degrees, not wrapped: follows the transform's z angle (which scripts may write) from the last known value.
         public float rotation
         {
@@ -31,16 +29,8 @@ namespace UnityEngine
             set { rot = value; transform.rotation = Quaternion.Euler(0, 0, value); }
         }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Force) this.force += force;
-            else if (bodyType == RigidbodyType2D.Dynamic) velocity += force * (1 / mass);
-        }
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Force) this.torque += torque;
-            else if (bodyType == RigidbodyType2D.Dynamic) angularVelocity += torque * Mathf.Rad2Deg;
-        }
+        public void AddForce(Vector2 force) => this.force += force;
+        public void AddTorque(float torque) => this.torque += torque;
 
         /// <summary>One step from the transform's current place; mass and inertia 1. A hinged dynamic body only turns, about its anchor.</summary>
         internal void Integrate(float dt)
@@ -165,10 +155,7 @@ namespace UnityEngine
         internal override IEnumerable<(Vector2, float)> Hull => points.Select(p => (p, 0f));
     }
 
-    public class Joint2D : Behaviour
-    {
-        public Rigidbody2D connectedBody { get; set; }
-    }
+    public class Joint2D : Behaviour { }
 
     public class HingeJoint2D : Joint2D
     {
@@ -181,7 +168,7 @@ namespace UnityEngine
             get
             {
                 var body = GetComponent<Rigidbody2D>();
-                return (connectedBody ? connectedBody.rotation : 0) - (body ? body.rotation : 0) - referenceAngle;
+                return -(body ? body.rotation : 0) - referenceAngle;
             }
         }
     }
