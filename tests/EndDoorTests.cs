@@ -110,6 +110,18 @@ public class EndDoorTests
     }
 
     [Fact]
+    public void DoorOpenedJustBeforeTheRestartEndsTheGame()
+    {
+        Start();
+        Run(28.5f, 0.1f);
+        door.Play("open");
+        Run(2, 0.1f);
+        Assert.Equal("EndDoor", Scene);
+        Run(1.5f, 0.1f);
+        Assert.Equal("EndWin", Scene);
+    }
+
+    [Fact]
     public void FsmFlagsOnlyTheChangeFrame()
     {
         var fsm = new FSM<Door.State>();

@@ -12,7 +12,7 @@ public class HodorScript : MonoBehaviour {
   private bool endSequenceStarted = false;
 
   /// <summary>
-  /// After 20 s the handle unlocks by itself; after 30 s the scene restarts.
+  /// After 20 s the handle unlocks by itself; after 30 s the scene restarts, unless the ending has started.
   /// </summary>
   private void Update() {
     var doorOpener = GetComponent<DoorOpener>();
@@ -24,8 +24,9 @@ public class HodorScript : MonoBehaviour {
       doorHandle.isUnlocked = true;
     }
 
-    if (time > 30.0f) {
+    if (time > 30.0f && !endSequenceStarted) {
       GameSceneUtils.LoadScene(GameSceneManager.instance, GameScene.StartCuisine);
+      enabled = false;
     }
 
     // Starts the ending only on the frame the door becomes fully open.
