@@ -119,5 +119,9 @@ public class CutTofuTests
         World.Pointer(V(0, 0.7f), true);
         Assert.Equal(State.ReadyForCutting, piece.state);
         Assert.Equal(0.4f, piece.cutProgress, 3);
+        Stroke(0, 0.45f, 0.35f);
+        World.Pointer(V(7, 0.35f), true);
+        World.Pointer(V(7, 0.35f), true);
+        Assert.Equal(State.ReadyForCutting, piece.state);
     }
 }

@@ -185,6 +185,12 @@ public class MoveKnife : MonoBehaviour
 				cuttingObject = null;
 			}
 		}
+		else if (cuttingObject)
+		{
+			//release cutting when no input controls the knife
+			cuttingObject.state = TofuTouchScript.State.ReadyForCutting;
+			cuttingObject = null;
+		}
 		//move the knife to where it needs to be on cutting paths
 		Vector3 targetPosition;
 		PositionType targetPosType;
