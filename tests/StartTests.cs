@@ -66,7 +66,7 @@ public class StartTests
         World.Load("EndWin");
         Host.Run(30);
         Host.SetKey(KeyCode.Space, true);
-        Host.Frame();
+        Host.Frame(1 / 144f);
         Host.SetKey(KeyCode.Space, false);
         Host.Run(50);
         Assert.Equal("EndWin", GameSceneManager.instance.currentSceneName);

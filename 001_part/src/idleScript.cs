@@ -17,7 +17,7 @@ public class idleScript : MonoBehaviour
         lastIdleBreak = time;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         var time = Time.time;
         CheckIdle(time);
@@ -32,7 +32,7 @@ public class idleScript : MonoBehaviour
         }
         
         // After 60 seconds without a key press, the scene at build index 1 is requested again each
-        // fixed step until the load begins.
+        // frame until the load begins.
         if (time - lastIdleBreak > thresholdWhenStartIdleScene)
         {
             GameSceneManager.instance.LoadScene(SceneUtils.NameFromBuildIndex(1));
