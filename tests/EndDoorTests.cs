@@ -110,15 +110,15 @@ public class EndDoorTests
     }
 
     [Fact]
-    public void DoorOpenedJustBeforeTheRestartEndsTheGame()
+    public void RestartWaitsForAnEndingStartedJustBefore()
     {
-        Start();
+        Start(lost: true);
         Run(28.5f, 0.1f);
         door.Play("open");
         Run(2, 0.1f);
-        Assert.Equal("EndDoor", Scene);
-        Run(1.5f, 0.1f);
-        Assert.Equal("EndWin", Scene);
+        Assert.Equal(("EndDoor", "not ready"), (Scene, Bubble));
+        Run(5, 0.1f);
+        Assert.Equal("StartCuisine", Scene);
     }
 
     [Fact]

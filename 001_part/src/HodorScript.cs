@@ -12,7 +12,8 @@ public class HodorScript : MonoBehaviour {
   private bool endSequenceStarted = false;
 
   /// <summary>
-  /// After 20 s the handle unlocks by itself; after 30 s the scene restarts, unless the ending has started.
+  /// After 20 s the handle unlocks by itself; after 30 s the scene restarts, unless an ending is
+  /// running.
   /// </summary>
   private void Update() {
     var doorOpener = GetComponent<DoorOpener>();
@@ -82,5 +83,7 @@ public class HodorScript : MonoBehaviour {
       },
     };
     BubbleMessages.instance.baseLayer.AddButton(restartButton);
+    // The ending is over; the 30 s restart may come again.
+    endSequenceStarted = false;
   }
 }
